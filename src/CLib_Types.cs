@@ -7,7 +7,8 @@ namespace TNM_Staging
     {
         OneD,
         TwoD,
-        StageD
+        StageD,
+        Simple
     };
 
     public enum DiagnosisMode

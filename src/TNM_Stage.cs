@@ -93,7 +93,7 @@ namespace TNM_Staging
                             {
                                 foreach (TNMTableColumn theCol in theTable.Columns)
                                 {
-                                    if (theCol.IndexVar >= DataElement.INTERMEDIATE_VAR_1 &&
+                                    if (theCol.IndexVar >= DataElement.TUMORSIZE &&
                                         !tempSchema.IntermediateVarMap.ContainsKey(theCol.IndexVar))
                                     {
                                         tempSchema.IntermediateVarMap.Add(theCol.IndexVar, theTable.Role);
@@ -1504,7 +1504,7 @@ namespace TNM_Staging
 
                     barbershop.Add(storageValue);
                 }
-                else if (index >= DataElement.INTERMEDIATE_VAR_1)
+                else if (index >= DataElement.TUMORSIZE)
                 {
                     //
                     //  Third Tier, a subschema
@@ -1553,7 +1553,7 @@ namespace TNM_Staging
                         barbershop.Add(newColumnValue);
 
                     } // end else
-                } // end else if (index >= DataElement.INTERMEDIATE_VAR_1)
+                } // end else if (index >= DataElement.TUMORSIZE)
             }
 
             string result = "";
