@@ -79,10 +79,10 @@ namespace TNM_Staging {
             int row = -1;
 			int col_in = 0, col_out = 1;
 
-			// T, N and M roles other than clinical T, and NONE, match on column 1 and return
-			// column 0. SSF roles match and return column 0. Stage roles use column 1 for both.
-			// Every other role, clinical T among them, keeps column 0 in and column 1 out.
-			if ((Role == TNMTableRole.NONE) || 
+			// T, N and M roles, and NONE, match on column 1 and return column 0. SSF roles match
+			// and return column 0. Stage roles use column 1 for both. Every other role keeps
+			// column 0 in and column 1 out.
+			if ((Role == TNMTableRole.NONE) || (Role == TNMTableRole.CLINICAL_T) ||
 				(Role == TNMTableRole.CLINICAL_N) || (Role == TNMTableRole.CLINICAL_M) ||
 				(Role == TNMTableRole.PATHOLOGIC_T) || (Role == TNMTableRole.PATHOLOGIC_N) || 
                 (Role == TNMTableRole.PATHOLOGIC_M)) {

@@ -109,10 +109,12 @@ namespace TNM_Staging
                     }  // end else 
                 }  // end for loop
 
-                // Loaded after all schemas are read. Its boolean result is ignored, so a load
-                // failure leaves masterMap as the empty list it started as, and every schema
-                // lookup then returns SCHEMA_NOT_APPLICABLE.
-                LoadMasterMap(mastermapFileName);
+                // Loaded after all schemas are read. When no master map loads, the map is built
+                // from the loaded schemas instead.
+                if (!LoadMasterMap(mastermapFileName))
+                {
+                    InitializeSchemaMap();
+                }
 
                 // Each display code maps to the storage code at the same index, so the display and
                 // storage arrays must be the same length and in step. A repeated display code
