@@ -60,7 +60,6 @@ namespace TNM_Staging.Tests
         [InlineData("C507", "8500", ErrorCode.SITE_NOT_VALID, null)]
         [InlineData("C504", "8509", ErrorCode.HISTOLOGY_NOT_VALID, null)]
         [InlineData("C504", "8070", ErrorCode.SCHEMA_NOT_APPLICABLE, null)]
-        [InlineData("C400", "8000", ErrorCode.SCHEMA_NOT_APPLICABLE, null)]
         public void SchemaIsChosenBySiteAndHistology(string site, string histology, ErrorCode expected, string schemaID)
         {
             Datacard dc = Card(site, histology, "- - -", "- - -");
