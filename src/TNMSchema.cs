@@ -231,20 +231,15 @@ namespace TNM_Staging {
 
 
         /// <summary>
-        /// Failures are swallowed: if the directory cannot be created or writing fails, the method
-        /// returns without signalling, and the file may be missing or partly written.
+        /// Throws to the caller if the directory cannot be created or writing fails.
         /// </summary>
         public void Save(String fileName) {
             DataContractSerializer serializer = new DataContractSerializer(typeof(TNMSchema));
 
             String name = Path.GetDirectoryName(fileName);
             if (!String.IsNullOrEmpty(name)) {
-                try {
-                    if (!Directory.Exists(name))
-                        Directory.CreateDirectory(name);
-                } catch {
-                    return;
-                }
+                if (!Directory.Exists(name))
+                    Directory.CreateDirectory(name);
             }
 
             XmlWriterSettings settings = new XmlWriterSettings();
@@ -252,11 +247,8 @@ namespace TNM_Staging {
             // Entitize writes newlines inside text as character references, so line breaks in
             // notes survive a reload.
             settings.NewLineHandling = NewLineHandling.Entitize;
-            try {
-                using (XmlWriter writer = XmlWriter.Create(fileName, settings)) {
-                    serializer.WriteObject(writer, this);
-                }
-            } catch (Exception) {
+            using (XmlWriter writer = XmlWriter.Create(fileName, settings)) {
+                serializer.WriteObject(writer, this);
             }
         }
 

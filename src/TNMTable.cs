@@ -44,8 +44,10 @@ namespace TNM_Staging {
 		public TNMTable(TNMTable copyTable) {
 			Title = copyTable.Title;
 			Subtitle = copyTable.Subtitle;
+			DiagnosisMode = copyTable.DiagnosisMode;
 			Role = copyTable.Role;
             SubRole = copyTable.SubRole;
+			LookupType = copyTable.LookupType;
 			ResultVar = copyTable.ResultVar;
 			Notes = new List<String>();
 			foreach (String note in copyTable.Notes)
@@ -160,9 +162,7 @@ namespace TNM_Staging {
 				if (code == str.Trim())		// Code found in this list position
 					return(true);
 
-				// The wildcard test uses the untrimmed entry, so " *" after a comma is not treated
-				// as a wildcard.
-				if (str == "*")									// wild card
+				if (str.Trim() == "*")							// wild card
 					return(true);
 
 				// The range is split at the first hyphen and all three parts must parse as

@@ -70,11 +70,11 @@ namespace TNM_Staging
                     else
                     {
                         // here is where we load the embedded 'n' masterschema xml files
-                        Stream stream = responseAssembly.GetManifestResourceStream(ResourceNames[i]);
+                        using Stream stream = responseAssembly.GetManifestResourceStream(ResourceNames[i]);
 
                         DataContractSerializer ser =
                             new DataContractSerializer(typeof(TNMSchema));
-                        XmlDictionaryReader reader =
+                        using XmlDictionaryReader reader =
                             XmlDictionaryReader.CreateTextReader(stream, new XmlDictionaryReaderQuotas());
 
                         // Deserialize the data and read it from the instance.

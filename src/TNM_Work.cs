@@ -36,43 +36,36 @@ namespace TNM_Staging
                 schemaFileNames.Add(schema.FileName());
             }
 
-            try
+            // First save all of the schemas.
+            string schemaDirectory = System.IO.Path.GetDirectoryName(fileName);
+            // Schemas go into a "Schemas" subfolder of the work file's directory; Load reads
+            // from the same place.
+            schemaDirectory = System.IO.Path.Combine(schemaDirectory, "Schemas");
+            foreach (TNMSchema schema in schemaList)
             {
-                // First save all of the schemas.
-                string schemaDirectory = System.IO.Path.GetDirectoryName(fileName);
-                // Schemas go into a "Schemas" subfolder of the work file's directory; Load reads
-                // from the same place.
-                schemaDirectory = System.IO.Path.Combine(schemaDirectory, "Schemas");
-                foreach (TNMSchema schema in schemaList)
-                {
-                    string schemaFile = Path.Combine(schemaDirectory, schema.FileName());
-                    // Schemas are written before the work file, so a failure here leaves the
-                    // previous work file untouched.
-                    schema.Save(schemaFile);
-                }
-
-                // Next save the top level object.
-                DataContractSerializer ser = new DataContractSerializer(typeof(TNM_Work));
-                string directoryPath = System.IO.Path.GetDirectoryName(fileName);
-                // Creates the work file's directory only; the "Schemas" subfolder is not created
-                // here.
-                if (!System.IO.Directory.Exists(directoryPath))
-                {
-                    System.IO.Directory.CreateDirectory(directoryPath);
-                }
-
-                XmlWriterSettings xmlWriterSettings = new XmlWriterSettings()
-                {
-                    Indent = true
-                };
-                using (XmlWriter writer = XmlWriter.Create(fileName, xmlWriterSettings))
-                {
-                    ser.WriteObject(writer, this);
-                }
+                string schemaFile = Path.Combine(schemaDirectory, schema.FileName());
+                // Schemas are written before the work file, so a failure here leaves the
+                // previous work file untouched.
+                schema.Save(schemaFile);
             }
-            catch (Exception)
+
+            // Next save the top level object.
+            DataContractSerializer ser = new DataContractSerializer(typeof(TNM_Work));
+            string directoryPath = System.IO.Path.GetDirectoryName(fileName);
+            // Creates the work file's directory only; the "Schemas" subfolder is not created
+            // here.
+            if (!System.IO.Directory.Exists(directoryPath))
             {
-                // Don't care.
+                System.IO.Directory.CreateDirectory(directoryPath);
+            }
+
+            XmlWriterSettings xmlWriterSettings = new XmlWriterSettings()
+            {
+                Indent = true
+            };
+            using (XmlWriter writer = XmlWriter.Create(fileName, xmlWriterSettings))
+            {
+                ser.WriteObject(writer, this);
             }
         }
 

@@ -146,6 +146,9 @@ namespace TNM_Staging.Tests
             table.Rows.Clear();
             Assert.Equal(ErrorCode.OK, stage.GetTableByRole(breast, TNMTableRole.DERIVED_CLINICAL_STAGE, ref table));
             Assert.NotEmpty(table.Rows);
+            Assert.Equal(ErrorCode.OK, stage.GetTable(breast, 7, ref table));
+            Assert.Equal(DiagnosisMode.Pathologic, table.DiagnosisMode);
+            Assert.Equal(TableLookupType.StageD, table.LookupType);
             Assert.Equal(ErrorCode.TABLE_INDEX_OUT_OF_BOUNDS, stage.GetTable(breast, 8, ref table));
             Assert.Equal(ErrorCode.TABLE_NOT_FOUND, stage.GetTableByRole(breast, TNMTableRole.SSF1, ref table));
 
@@ -179,6 +182,7 @@ namespace TNM_Staging.Tests
                 Assert.Equal(schema.Title, loaded.Title);
                 loaded.Save(file + ".again");
                 Assert.Equal(File.ReadAllText(file), File.ReadAllText(file + ".again"));
+                Assert.ThrowsAny<IOException>(() => schema.Save(Path.Combine(file, "copy.txt")));
                 Assert.Null(TNMSchema.Load(Path.Combine(folder, "missing.txt")));
             }
             finally
