@@ -1397,7 +1397,7 @@ namespace TNM_Staging
             // matches them by position, so every branch below must add exactly one entry for each
             // column it handles. A column matching no branch adds nothing and shifts the later
             // keys.
-            List<string> barbershop = new List<string>();
+            List<string> lookupKeys = new List<string>();
             ErrorCode retVal = ErrorCode.OK;
             stage_value = "";
 
@@ -1408,17 +1408,17 @@ namespace TNM_Staging
                 if (index == DataElement.CLINICAL_T ||
                     index == DataElement.PATHOLOGIC_T)
                 {
-                    barbershop.Add(t_value);
+                    lookupKeys.Add(t_value);
                 }
                 else if (index == DataElement.CLINICAL_N ||
                     index == DataElement.PATHOLOGIC_N)
                 {
-                    barbershop.Add(n_value);
+                    lookupKeys.Add(n_value);
                 }
                 else if (index == DataElement.CLINICAL_M ||
                     index == DataElement.PATHOLOGIC_M)
                 {
-                    barbershop.Add(m_value);
+                    lookupKeys.Add(m_value);
                 }
                 else if (index >= DataElement.SSF1 && index <= DataElement.SSF25)
                 {
@@ -1435,11 +1435,11 @@ namespace TNM_Staging
                         // later turns a failed stage lookup into STAGING_ELEMENT_MISSING.
                         if (ssfTable.Lookup(valueToLookup, ref ignoredValue) >= 0)
                         {
-                            barbershop.Add(valueToLookup);
+                            lookupKeys.Add(valueToLookup);
                         }
                         else
                         {
-                            barbershop.Add("");
+                            lookupKeys.Add("");
                         }
 
                         // Prostate special case: use the higher valid value of SSF8 and SSF10 for SSF10
@@ -1466,7 +1466,7 @@ namespace TNM_Staging
                                         // This replaces the entry just added for SSF10, so it must
                                         // run right after that Add. It only runs when the schema
                                         // has an SSF10 table.
-                                        barbershop[barbershop.Count - 1] = gleason2;
+                                        lookupKeys[lookupKeys.Count - 1] = gleason2;
                                     }
                                 }
                             }
@@ -1504,7 +1504,7 @@ namespace TNM_Staging
                             break;
                     }
 
-                    barbershop.Add(storageValue);
+                    lookupKeys.Add(storageValue);
                 }
                 else if (index >= DataElement.TUMORSIZE)
                 {
@@ -1517,7 +1517,7 @@ namespace TNM_Staging
                     {
                         // For Testis clinical staging the S value is always fed as "SX", whatever
                         // is recorded.
-                        barbershop.Add("SX");
+                        lookupKeys.Add("SX");
                     }
                     else
                     {
@@ -1552,14 +1552,14 @@ namespace TNM_Staging
                             schemaTable.Lookup(listToLookup, ref newColumnValue);
                         }
 
-                        barbershop.Add(newColumnValue);
+                        lookupKeys.Add(newColumnValue);
 
                     } // end else
                 } // end else if (index >= DataElement.TUMORSIZE)
             }
 
             string result = "";
-            int count = stageTable.Lookup(barbershop, ref result);
+            int count = stageTable.Lookup(lookupKeys, ref result);
 
             // The table can map a combination to the literal result "ERROR". That case is checked
             // first and wins even though the row was found.
@@ -1574,7 +1574,7 @@ namespace TNM_Staging
                 // A failed lookup with any empty key is reported as a missing element rather than
                 // a missing row. Empty keys come from blank T/N/M values, SSF values the SSF table
                 // rejects, and intermediate lookups that found nothing.
-                foreach (string element in barbershop)
+                foreach (string element in lookupKeys)
                 {
                     if (element == "")
                     {
