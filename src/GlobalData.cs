@@ -1357,9 +1357,9 @@ namespace TNM_Staging {
 
 					// Holds the histList position of histStr. A code not in histList gives -1, so
 					// two unknown neighbours are merged.
-					int siteNum = histList.IndexOf(histStr);
+					int histNum = histList.IndexOf(histStr);
 
-					if ((histList.IndexOf(nextStr) - siteNum) > 1) {
+					if ((histList.IndexOf(nextStr) - histNum) > 1) {
 
 						if (current == histStr)
 							formatted += (current + ", ");

@@ -59,7 +59,7 @@ namespace TNM_Staging
                 // Every resource not ending in "mastermap.xml" is read as a TNMSchema. Any other
                 // embedded resource would fail to deserialize and stop initialization.
                 string[] ResourceNames = GetType().Assembly.GetManifestResourceNames();
-                var responseAssembly = Assembly.GetExecutingAssembly();
+                var resourceAssembly = Assembly.GetExecutingAssembly();
 
                 for (int i = 0; i < ResourceNames.Length; i++)
                 {
@@ -70,7 +70,7 @@ namespace TNM_Staging
                     else
                     {
                         // here is where we load the embedded 'n' masterschema xml files
-                        using Stream stream = responseAssembly.GetManifestResourceStream(ResourceNames[i]);
+                        using Stream stream = resourceAssembly.GetManifestResourceStream(ResourceNames[i]);
 
                         DataContractSerializer ser =
                             new DataContractSerializer(typeof(TNMSchema));
@@ -1600,7 +1600,7 @@ namespace TNM_Staging
         }
         #endregion
 
-        #region GetIntermediateMap
+        #region InitializeSchemaMap
         //-----------------------------------------------
 
         /// <summary>
@@ -2120,11 +2120,11 @@ namespace TNM_Staging
 
         /// <summary>
         /// Gets a data table based on the index of its associated schema and a value from the 
-        /// TNMTableRoles enumeration indicating the purpose of the table to retrieve.
+        /// TNMTableRole enumeration indicating the purpose of the table to retrieve.
         /// </summary>
         /// <param name="schemaNumber">The index of the schema for which to retrieve the table.</param>
-        /// <param name="tableRole">A value from the TNMTableRoles enumeration indicating the role 
-        /// of the desired data table (e.g., STEP_1, OUTPUT, etc.)</param>
+        /// <param name="tableRole">A value from the TNMTableRole enumeration indicating the role 
+        /// of the desired data table (e.g., CLINICAL_T, SSF1, etc.)</param>
         /// <param name="table">The returned data table.</param>
         /// <returns>Returns an error code indicating whether the data table was retrieved successfully.</returns>
         public ErrorCode GetTableByRole(int schemaNumber, TNMTableRole tableRole, ref TNMTable table)
