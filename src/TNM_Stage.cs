@@ -653,8 +653,8 @@ namespace TNM_Staging
                 }
             }
 
-            // CalculateSingleStage resets this flag to false and never sets it true in the code
-            // shown, so the pathologic pass always runs after the clinical one.
+            // CalculateSingleStage resets this flag to false and never sets it true, so the
+            // pathologic pass always runs after the clinical one.
             bool bothStagesCalced = false;
 
             // First calculate clinical stage
@@ -1314,9 +1314,8 @@ namespace TNM_Staging
 
             if (theSchema.ID == "ThyroidPapFollic")
             {
-                string temp = dc.age;
                 int age = 0;    
-                if (int.TryParse(temp, out age))
+                if (int.TryParse(dc.age, out age))
                 {
                     // Under 45 uses the LT45 table and 45 to 998 the GE45 table. A negative parsed
                     // age also counts as under 45, and a non-numeric age gives no table.
@@ -1741,7 +1740,7 @@ namespace TNM_Staging
                 }
                 // TrimStart removes every leading 'c', not just one. For example, "C509" becomes
                 // "c509" after lower-casing and then "509".
-                dcSite = dcSite.TrimStart(new char[] { 'c' });
+                dcSite = dcSite.TrimStart('c');
                 if (!GlobalData.siteList.Contains(dcSite))
                 {
                     return ErrorCode.SITE_NOT_VALID;
@@ -2212,7 +2211,7 @@ namespace TNM_Staging
             string retVal = "";
 
             // Trim off any trailing spaces before searched for codes
-            displayCode = displayCode.TrimEnd(new char[0]);
+            displayCode = displayCode.TrimEnd();
 
             if (inputType == CodeType.CLINICAL_T)
             {
@@ -2271,7 +2270,7 @@ namespace TNM_Staging
             Dictionary<String, String> map = null;
 
             // Trim off any trailing spaces before searched for codes
-            storageCode = storageCode.TrimEnd(new char[0]);
+            storageCode = storageCode.TrimEnd();
 
             if (inputType == CodeType.CLINICAL_T)
             {
