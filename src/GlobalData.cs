@@ -1418,7 +1418,7 @@ namespace TNM_Staging {
 
 			// Values outside 0 to 32 give DataElement.NONE. Values inside the range are cast
 			// whether or not DataElement defines them.
-			if (roleCode < 0 || roleCode > 32)
+			if (roleCode < 0 || roleCode > (int)TNMTableRole.SSF25)
 				return DataElement.NONE;
 
 			return (DataElement)roleCode;
