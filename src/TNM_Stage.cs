@@ -1450,22 +1450,22 @@ namespace TNM_Staging
                             // SSF10 "004" put "007" in the SSF10 slot, while SSF10 "999" leaves
                             // the normal SSF10 handling alone.
                             List<string> validSsfs = new List<string>() { "002", "003", "004", "005", "006", "007", "008", "009", "010" };
-                            string gleason2 = dc.GetDatacardValue(DataElement.SSF8);
-                            string gleason4 = dc.GetDatacardValue(DataElement.SSF10);
+                            string gleasonSsf8 = dc.GetDatacardValue(DataElement.SSF8);
+                            string gleasonSsf10 = dc.GetDatacardValue(DataElement.SSF10);
 
-                            if (validSsfs.Contains(gleason2) &&
-                                validSsfs.Contains(gleason4))
+                            if (validSsfs.Contains(gleasonSsf8) &&
+                                validSsfs.Contains(gleasonSsf10))
                             {
-                                int g2 = 0, g4 = 0;
-                                if (int.TryParse(gleason2, out g2) &&
-                                    int.TryParse(gleason4, out g4))
+                                int scoreSsf8 = 0, scoreSsf10 = 0;
+                                if (int.TryParse(gleasonSsf8, out scoreSsf8) &&
+                                    int.TryParse(gleasonSsf10, out scoreSsf10))
                                 {
-                                    if (g2 > g4)
+                                    if (scoreSsf8 > scoreSsf10)
                                     {
                                         // This replaces the entry just added for SSF10, so it must
                                         // run right after that Add. It only runs when the schema
                                         // has an SSF10 table.
-                                        lookupKeys[lookupKeys.Count - 1] = gleason2;
+                                        lookupKeys[lookupKeys.Count - 1] = gleasonSsf8;
                                     }
                                 }
                             }
