@@ -1339,30 +1339,30 @@ namespace TNM_Staging
                 }
             }
 
-            // An empty title is left for non-PapFollic schemas, so only a table with an empty
+            // An empty sub-role is left for non-PapFollic schemas, so only a table with an empty
             // SubRole could match.
-            string tableTitle = "";
+            string tableSubRole = "";
 
             if (subRole == "PapFollic_LT45")
             {
                 if (role == TNMTableRole.DERIVED_CLINICAL_STAGE)
                 {
-                    tableTitle = "Derived_Clin_PapFollic_LT45";
+                    tableSubRole = "Derived_Clin_PapFollic_LT45";
                 }
                 else
                 {
-                    tableTitle = "Derived_Path_PapFollic_LT45";
+                    tableSubRole = "Derived_Path_PapFollic_LT45";
                 }
             }
             else if (subRole == "PapFollic_GE45")
             {
                 if (role == TNMTableRole.DERIVED_CLINICAL_STAGE)
                 {
-                    tableTitle = "Derived_Clin_PapFollic_GE45";
+                    tableSubRole = "Derived_Clin_PapFollic_GE45";
                 }
                 else
                 {
-                    tableTitle = "Derived_Path_PapFollic_GE45";
+                    tableSubRole = "Derived_Path_PapFollic_GE45";
                 }
             }
 
@@ -1370,7 +1370,7 @@ namespace TNM_Staging
             {
                 // Tables are matched on SubRole, not Role or Title. The names built above must
                 // equal the SubRole strings in the schema data exactly.
-                if (theTable.SubRole == tableTitle)
+                if (theTable.SubRole == tableSubRole)
                 {
                     stageTable = theTable;
                     return ErrorCode.OK;
